@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+using PelveRa.Data;
+
+namespace PelveRa.Views;
+
+public partial class DashboardView : UserControl
+{
+    /// <summary>
+    /// Only loads the XAML layout; the constructor does no other setup.
+    /// </summary>
+    public DashboardView() { InitializeComponent(); }
+}
