@@ -5,11 +5,8 @@ using PelveRa.Data;
 public partial class App
 {
     /// <summary>
-    /// One database instance shared by the whole process, created on first access and disposed on
-    /// exit.
+    /// Releases the database that OnStartup opened.
     /// </summary>
-    public static Database Db { get; } = Database.OuvrirDossierUtilisateur();
-
     protected override void OnExit(System.Windows.ExitEventArgs e)
     {
         Db.Dispose();

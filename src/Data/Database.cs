@@ -10,7 +10,7 @@ namespace PelveRa.Data;
 /// Data access over a single SQLite file under the user's application data folder; every public
 /// method opens its own connection and disposes it before returning.
 /// </summary>
-public class Database
+public class Database : IDisposable
 {
     private readonly string _connString;
     public string FichierBase { get; }
@@ -37,6 +37,16 @@ public class Database
     }
 
     /// <summary>
+    /// Every connection is closed after use, but Microsoft.Data.Sqlite keeps it pooled and the file
+    /// open; clearing this file's pool releases it.
+    /// </summary>
+    public void Dispose()
+    {
+        using var c = new SqliteConnection(_connString);
+        SqliteConnection.ClearPool(c);
+    }
+
+    /// <summary>
     /// Idempotent thanks to IF NOT EXISTS, so it can run at every start, but it never alters an
     /// existing table whose columns differ.
     /// </summary>
@@ -49,6 +59,7 @@ public class Database
             Id            INTEGER PRIMARY KEY AUTOINCREMENT,
             Nom           TEXT NOT NULL,
             Lieu          TEXT,
+            NomEntreprise TEXT,
             Description   TEXT,
             Statut        INTEGER NOT NULL DEFAULT 0,
             DateDebut     TEXT,
@@ -111,6 +122,7 @@ public class Database
         using var cmd = c.CreateCommand();
         cmd.CommandText = """
         SELECT ch.Id, ch.Nom, ch.Lieu, ch.Description, ch.Statut, ch.DateDebut, ch.DateCreation,
+               ch.NomEntreprise,
                (SELECT COUNT(*) FROM Taches t WHERE t.ChantierId = ch.Id) AS NbTaches,
                (SELECT COUNT(*) FROM Taches t WHERE t.ChantierId = ch.Id AND t.Statut = 2) AS NbFini,
                COALESCE((SELECT SUM(e.Heures) FROM EntreesTemps e
@@ -124,7 +136,8 @@ public class Database
             {
                 Id = r.GetInt64(0), Nom = r.GetString(1), Lieu = S(r, 2), Description = S(r, 3),
                 Statut = (StatutChantier)r.GetInt32(4), DateDebut = D(r, 5), DateCreation = D(r, 6) ?? DateTime.Now,
-                NbTaches = r.GetInt32(7), NbTachesTerminees = r.GetInt32(8), HeuresTotales = r.GetDouble(9)
+                NomEntreprise = S(r, 7),
+                NbTaches = r.GetInt32(8), NbTachesTerminees = r.GetInt32(9), HeuresTotales = r.GetDouble(10)
             });
         return list;
     }
@@ -136,12 +149,13 @@ public class Database
         // The insert and last_insert_rowid run in one batch on the same connection, so the
         // returned id is the row just added; ExecuteScalar returns the result of the SELECT.
         cmd.CommandText = """
-        INSERT INTO Chantiers (Nom, Lieu, Description, Statut, DateDebut, DateCreation)
-        VALUES ($nom, $lieu, $desc, $statut, $debut, $creation);
+        INSERT INTO Chantiers (Nom, Lieu, NomEntreprise, Description, Statut, DateDebut, DateCreation)
+        VALUES ($nom, $lieu, $entreprise, $desc, $statut, $debut, $creation);
         SELECT last_insert_rowid();
         """;
         cmd.Parameters.AddWithValue("$nom", ch.Nom);
         cmd.Parameters.AddWithValue("$lieu", (object)ch.Lieu ?? DBNull.Value);
+        cmd.Parameters.AddWithValue("$entreprise", (object?)ch.NomEntreprise ?? DBNull.Value);
         cmd.Parameters.AddWithValue("$desc", (object)ch.Description ?? DBNull.Value);
         cmd.Parameters.AddWithValue("$statut", (int)ch.Statut);
         cmd.Parameters.AddWithValue("$debut", ch.DateDebut.HasValue ? Iso(ch.DateDebut.Value) : DBNull.Value);
@@ -155,11 +169,12 @@ public class Database
         using var cmd = c.CreateCommand();
         // DateCreation is deliberately left out so an edit keeps the original creation time.
         cmd.CommandText = """
-        UPDATE Chantiers SET Nom=$nom, Lieu=$lieu, Description=$desc, Statut=$statut, DateDebut=$debut
+        UPDATE Chantiers SET Nom=$nom, Lieu=$lieu, NomEntreprise=$entreprise, Description=$desc, Statut=$statut, DateDebut=$debut
         WHERE Id=$id;
         """;
         cmd.Parameters.AddWithValue("$nom", ch.Nom);
         cmd.Parameters.AddWithValue("$lieu", (object)ch.Lieu ?? DBNull.Value);
+        cmd.Parameters.AddWithValue("$entreprise", (object?)ch.NomEntreprise ?? DBNull.Value);
         cmd.Parameters.AddWithValue("$desc", (object)ch.Description ?? DBNull.Value);
         cmd.Parameters.AddWithValue("$statut", (int)ch.Statut);
         cmd.Parameters.AddWithValue("$debut", ch.DateDebut.HasValue ? Iso(ch.DateDebut.Value) : DBNull.Value);
@@ -429,6 +444,33 @@ public class Database
                 Heures = r.GetDouble(3), Note = S(r, 4),
                 TacheTitre = r.GetString(5), Categorie = r.GetString(6), ChantierNom = r.GetString(7)
             });
+        return list;
+    }
+
+    /// <summary>
+    /// Hours per site and category, both dates included, for one site or all (null); rows come
+    /// sorted by site name.
+    /// </summary>
+    public List<(string ChantierNom, string Categorie, double Heures)> GetRapport(DateTime debut, DateTime fin, long? chantierId)
+    {
+        var list = new List<(string, string, double)>();
+        using var c = Open();
+        using var cmd = c.CreateCommand();
+        cmd.CommandText = """
+        SELECT ch.Nom, t.Categorie, SUM(e.Heures)
+        FROM EntreesTemps e
+        JOIN Taches t ON t.Id = e.TacheId
+        JOIN Chantiers ch ON ch.Id = t.ChantierId
+        WHERE e.Date >= $debut AND e.Date <= $fin
+          AND ($ch IS NULL OR ch.Id = $ch)
+        GROUP BY ch.Id, t.Categorie
+        ORDER BY ch.Nom, t.Categorie;
+        """;
+        cmd.Parameters.AddWithValue("$debut", Iso(debut));
+        cmd.Parameters.AddWithValue("$fin", Iso(fin));
+        cmd.Parameters.AddWithValue("$ch", (object?)chantierId ?? DBNull.Value);
+        using var r = cmd.ExecuteReader();
+        while (r.Read()) list.Add((r.GetString(0), r.GetString(1), r.GetDouble(2)));
         return list;
     }
 }

@@ -26,6 +26,7 @@ public partial class ChantierDialog : Window
 
         NomBox.Text = chantier.Nom;
         LieuBox.Text = chantier.Lieu ?? "";
+        EntrepriseBox.Text = chantier.NomEntreprise ?? "";
         DescBox.Text = chantier.Description ?? "";
         // Relies on the combo item order matching the StatutChantier enum values.
         StatutBox.SelectedIndex = (int)chantier.Statut;
@@ -45,6 +46,7 @@ public partial class ChantierDialog : Window
 
         Resultat.Nom = nom;
         Resultat.Lieu = string.IsNullOrWhiteSpace(LieuBox.Text) ? null : LieuBox.Text.Trim();
+        Resultat.NomEntreprise = string.IsNullOrWhiteSpace(EntrepriseBox.Text) ? null : EntrepriseBox.Text.Trim();
         Resultat.Description = string.IsNullOrWhiteSpace(DescBox.Text) ? null : DescBox.Text.Trim();
         // SelectedIndex is -1 when nothing is chosen; clamping maps that to the first status.
         Resultat.Statut = (StatutChantier)Math.Max(0, StatutBox.SelectedIndex);

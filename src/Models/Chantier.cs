@@ -11,6 +11,7 @@ public class Chantier
     public long Id { get; set; }
     public string Nom { get; set; } = "";
     public string? Lieu { get; set; }
+    public string? NomEntreprise { get; set; }
     public string? Description { get; set; }
     public StatutChantier Statut { get; set; }
     public DateTime? DateDebut { get; set; }

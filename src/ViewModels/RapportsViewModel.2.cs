@@ -8,7 +8,7 @@ using Microsoft.Win32;
 namespace PelveRa.ViewModels
 {
     /// <summary>Rapport agrégé par chantier puis par catégorie, sur une période réglable.</summary>
-    public class RapportsViewModel : Mvvm.ObservableObject
+    public partial class RapportsViewModel : Mvvm.ObservableObject
     {
         /// <summary>
         /// Order matters: Bornes matches these exact strings, and any unmatched value falls back to
@@ -20,6 +20,9 @@ namespace PelveRa.ViewModels
         };
 
         public ObservableCollection<string> ChantiersFiltre { get; } = new();
+        /// <summary>
+        /// Shared by both reports: it shows whichever of Generer and Apercu ran last.
+        /// </summary>
         public ObservableCollection<GroupeRapport> Groupes { get; } = new(); // une collection liée, jamais remplacée
 
         /// <summary>
@@ -72,14 +75,21 @@ namespace PelveRa.ViewModels
         {
             _selPeriode = Periodes[0];
             _selChantier = "Tous les chantiers";
+            _debut = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            _fin   = DateTime.Today;
             GenererCommand = new Mvvm.RelayCommand(Generer);
             ExporterCommand = new Mvvm.RelayCommand(Exporter);
+            ApercuCommand   = new Mvvm.RelayCommand(Apercu);
+            ExporterPdfCommand = new Mvvm.RelayCommand(ExporterPdf);
             RefreshChantiers();
         }
 
         public Mvvm.RelayCommand GenererCommand { get; }
         public Mvvm.RelayCommand ExporterCommand { get; }
 
+        /// <summary>
+        /// Reloads the sites of both reports, keeps each report's choice, and brings both up to date.
+        /// </summary>
         public void RefreshChantiers()
         {
             _chantiers = App.Db.GetChantiers();
@@ -93,7 +103,16 @@ namespace PelveRa.ViewModels
                 _selChantier = "Tous les chantiers";
                 OnPropertyChanged(nameof(SelChantier));
             }
+
+            // The selection is restored by Id because the refreshed list holds new Chantier instances.
+            var selId = _selectedChantier?.Id;
+            Chantiers.Clear();
+            Chantiers.Add(null); // null = Tous chantiers
+            foreach (var c in _chantiers) { Chantiers.Add(c); }
+            // Falls back to null (all sites) when the previously chosen site no longer exists.
+            SelectedChantier = Chantiers.FirstOrDefault(c => c is null ? selId is null : c.Id == selId);
             Generer();
+            Apercu();
         }
 
         /// <summary>Bornes (début, fin) incluses de la période choisie.</summary>

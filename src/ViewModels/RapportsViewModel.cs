@@ -27,7 +27,7 @@ public class GroupeRapport
     public string SousTotalTexte => SousTotal.ToString("0.##", CultureInfo.InvariantCulture) + " h";
 }
 
-public class RapportsViewModel : ObservableObject
+public partial class RapportsViewModel : ObservableObject
 {
     private DateTime _debut;
     private DateTime _fin;
@@ -57,32 +57,11 @@ public class RapportsViewModel : ObservableObject
     public string NomEntreprise => _selectedChantier?.NomEntreprise ?? "Toutes entreprises";
     public string NomChantier   => _selectedChantier?.Nom ?? "Tous chantiers";
 
-    public ObservableCollection<GroupeRapport> Groupes { get; } = new();
     public double Total { get; private set; }
     public string TotalTexte => Total.ToString("0.##", CultureInfo.InvariantCulture) + " h";
 
-    public RapportsViewModel()
-    {
-        _debut = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-        _fin   = DateTime.Today;
-        ApercuCommand   = new RelayCommand(Apercu);
-        ExporterCommand = new RelayCommand(Exporter);
-    }
-
     public RelayCommand ApercuCommand { get; }
-    public RelayCommand ExporterCommand { get; }
-
-    public void RefreshChantiers()
-    {
-        // The selection is restored by Id because the refreshed list holds new Chantier instances.
-        var selId = _selectedChantier?.Id;
-        Chantiers.Clear();
-        Chantiers.Add(null); // null = Tous chantiers
-        foreach (var c in App.Db.GetChantiers()) { Chantiers.Add(c); }
-        // Falls back to null (all sites) when the previously chosen site no longer exists.
-        SelectedChantier = Chantiers.FirstOrDefault(c => c is null ? selId is null : c.Id == selId);
-        Apercu();
-    }
+    public RelayCommand ExporterPdfCommand { get; }
 
     private void Apercu()
     {
@@ -106,7 +85,7 @@ public class RapportsViewModel : ObservableObject
         OnPropertyChanged(nameof(TotalTexte));
     }
 
-    private void Exporter()
+    private void ExporterPdf()
     {
         var dlg = new Microsoft.Win32.SaveFileDialog
         {
