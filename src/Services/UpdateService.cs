@@ -14,7 +14,7 @@ public class UpdateService
     /// <summary>
     /// Environment variable holding the manifest address; unset means no check at all.
     /// </summary>
-    public const string Parametre = "PELVERA_UPDATE_URL";
+    private const string Parametre = "PELVERA_UPDATE_URL";
 
     public record UpdateInfo(string LatestVersion, Uri DownloadUrl);
 
