@@ -24,8 +24,12 @@ public class DatabaseTests
     {
         var db = BaseTemporaire.Nouvelle();
         db.GetChantiers();
-        // Every open file of this process is a link under /proc/self/fd.
-        bool ouvert() => Directory.GetFileSystemEntries("/proc/self/fd").Any(fd => new FileInfo(fd).LinkTarget == db.FichierBase);
+        // Every open file of this process is a link under /proc/self/fd; one may close meanwhile.
+        bool ouvert() => Directory.GetFileSystemEntries("/proc/self/fd").Any(fd =>
+        {
+            try { return new FileInfo(fd).LinkTarget == db.FichierBase; }
+            catch (IOException) { return false; }
+        });
         Assert.True(ouvert());
 
         db.Dispose();
