@@ -54,13 +54,13 @@ public static class RapportPdfService
                 var page = doc.AddPage();
                 page.Size = PageSize.A4;
                 gfx = XGraphics.FromPdfPage(page);
-                largeur = page.Width.Point - Marge;
+                largeur = page.Width.Point - 2 * Marge;
                 bas = page.Height.Point - Marge;
                 y = Marge;
             }
             gfx.DrawString(gauche, police, XBrushes.Black, new XPoint(Marge + retrait, y + police.GetHeight()));
             if (droite is not null)
-                gfx.DrawString(droite, police, XBrushes.Black, new XRect(Marge, y, largeur - Marge, hauteur), XStringFormats.TopRight);
+                gfx.DrawString(droite, police, XBrushes.Black, new XRect(Marge, y, largeur, hauteur), XStringFormats.TopRight);
             y += hauteur;
         }
 
