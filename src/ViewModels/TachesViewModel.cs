@@ -72,9 +72,14 @@ namespace PelveRa.ViewModels
         public void Refresh()
         {
             _chantiers = App.Db.GetChantiers();
-            ChantiersFiltre.Clear();
-            ChantiersFiltre.Add("Tous les chantiers");
-            foreach (var c in _chantiers) ChantiersFiltre.Add(c.Nom);
+            // The bound list is rebuilt only when the sites differ, because clearing it makes the
+            // ComboBox write null into SelChantier and start a nested Refresh.
+            if (!ChantiersFiltre.SequenceEqual(_chantiers.Select(c => c.Nom).Prepend("Tous les chantiers")))
+            {
+                ChantiersFiltre.Clear();
+                ChantiersFiltre.Add("Tous les chantiers");
+                foreach (var c in _chantiers) ChantiersFiltre.Add(c.Nom);
+            }
 
             // Filter strings are used as keys; if the selected site is no longer listed, the
             // choice goes back to all sites without starting a second Refresh.
