@@ -207,7 +207,17 @@ namespace PelveRa.ViewModels
 
             // The UTF-8 preamble (BOM) is written so that spreadsheet software reads the accented
             // letters correctly.
-            File.WriteAllText(dlg.FileName, sb.ToString(), new UTF8Encoding(true));
+            try
+            {
+                File.WriteAllText(dlg.FileName, sb.ToString(), new UTF8Encoding(true));
+            }
+            catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+            {
+                // A file open in another program or a read-only place is reported, not shown as exported.
+                MessageBox.Show("Échec de l'export : " + ex.Message, "PelveRa",
+                    MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             MessageBox.Show($"Rapport exporté :\n{dlg.FileName}", "PelveRa",
                 MessageBoxButton.OK, MessageBoxImage.Information);
         }

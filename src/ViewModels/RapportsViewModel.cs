@@ -118,7 +118,17 @@ public partial class RapportsViewModel : ObservableObject
                 System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
             return;
         }
-        File.WriteAllBytes(dlg.FileName, pdf);
+        try
+        {
+            File.WriteAllBytes(dlg.FileName, pdf);
+        }
+        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+        {
+            // A file open in another program or a read-only place is reported, not shown as saved.
+            System.Windows.MessageBox.Show("Échec de l'export : " + ex.Message, "Export PDF",
+                System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
+            return;
+        }
         if (System.Windows.MessageBox.Show(
                 "Rapport enregistré !\nOuvrir le fichier maintenant ?",
                 "Export PDF", System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question)
