@@ -1,7 +1,5 @@
 namespace PelveRa;
 
-using PelveRa.Data;
-
 public partial class App
 {
     /// <summary>
