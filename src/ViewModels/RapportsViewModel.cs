@@ -65,8 +65,7 @@ public partial class RapportsViewModel : ObservableObject
 
     private void Apercu()
     {
-        var db = App.Db;
-        var lignes = db.GetRapport(Debut, Fin, SelectedChantier?.Id);
+        var lignes = App.Db.GetRapport(Debut, Fin, SelectedChantier?.Id);
 
         Groupes.Clear();
         // Groups keep the order rows come back from GetRapport; sites sharing a name merge into
@@ -99,17 +98,12 @@ public partial class RapportsViewModel : ObservableObject
         // Data is re-read rather than taken from the preview, so the PDF reflects the current
         // period and site even if the preview was not refreshed.
         var lignes = App.Db.GetRapport(Debut, Fin, SelectedChantier?.Id);
-        var items = new List<(string ChantierNom, string Categorie, double Heures)>();
-        foreach (var l in lignes)
-        {
-            items.Add((l.ChantierNom, l.Categorie, l.Heures));
-        }
         var choix = new RapportPdfService.ChoixEdition(
             NomEntreprise: NomEntreprise,
             NomChantier: NomChantier,
             Periode: Debut.ToString("dd/MM/yyyy") + " au " + Fin.ToString("dd/MM/yyyy"),
             ModeEmail: false);
-        var pdf = RapportPdfService.Generer(items, choix);
+        var pdf = RapportPdfService.Generer(lignes, choix);
         // An empty byte array from the generator means there were no rows; no file is written in
         // that case.
         if (pdf.Length == 0)
