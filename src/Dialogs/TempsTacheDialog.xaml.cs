@@ -9,10 +9,10 @@ namespace PelveRa.Dialogs;
 
 public partial class TempsTacheDialog : Window
 {
+    private readonly Tache _tache;
     /// <summary>
     /// Non-null while a listed entry is being edited; switches the form from insert to update.
     /// </summary>
-    private readonly Tache _tache;
     private EntreeTemps? _enEdition;
 
     public TempsTacheDialog(Tache tache)
